@@ -1244,12 +1244,13 @@ public class Gameplay_Script_Handler : MonoBehaviour {
                 SoundManager_Script._instance.levelFail_Or_CompleteSound(SoundManager_Script._instance.levelComplete);
             }
 
-            // On the first completion of level 10 the rate flag is set, and neither the complete
-            // nor the rate panel is activated here. On every other completion the complete panel
-            // is shown and the rate panel hidden.
+            // On the first completion of level 10 the rate flag is set and the rate panel shown;
+            // not_now_rate then shows the complete panel. On every other completion the complete
+            // panel is shown and the rate panel hidden.
             if (PlayerPrefs.GetInt("Selected_level", 1) == 10 && PlayerPrefs.GetInt("rateDialoug_show") != 1)
             {
                 PlayerPrefs.SetInt("rateDialoug_show", 1);
+                rate_us_dialoug.SetActive(true);
             }
             else
             {

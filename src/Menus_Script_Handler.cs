@@ -168,12 +168,8 @@ public class Menus_Script_Handler : MonoBehaviour, RewardedVideoListenrer, IGSSI
         // the click handlers, it has no null check.
         SoundManager_Script._instance.playMusic_Sound(SoundManager_Script._instance.mmSound);
         StartCoroutine(loadScreenDisplay());
-        // Because this runs before the "Coming_From_GP" check below, on a return visit it clears
-        // that key and arms "ChartBoastPart" first, so the playButton branch below does not run in
-        // that case.
-        showMainMenuAds();
         // A "Coming_From_GP" value of "Yes" skips straight to level selection once, then the key
-        // is cleared and "ChartBoastPart" is armed so the next showMainMenuAds call shows an
+        // is cleared and "ChartBoastPart" is armed so the showMainMenuAds call below shows an
         // interstitial.
         if (PlayerPrefs.GetString("Coming_From_GP").Equals("Yes"))
         {
@@ -181,6 +177,7 @@ public class Menus_Script_Handler : MonoBehaviour, RewardedVideoListenrer, IGSSI
             PlayerPrefs.DeleteKey("Coming_From_GP");
             PlayerPrefs.SetInt("ChartBoastPart", 1);
         }
+        showMainMenuAds();
 
         SoundManager_Script._instance.playMusic_Sound(SoundManager_Script._instance.mmSound);
         SoundManager_Script._instance.volumeSilder = volumeSilder_ref;
@@ -447,11 +444,10 @@ public class Menus_Script_Handler : MonoBehaviour, RewardedVideoListenrer, IGSSI
         // The default of 1 keeps the first level always open on a fresh install.
         playerPrefUnlockValue = PlayerPrefs.GetInt("unlockLevel", 1);
 
-        for (int i = 0; i < playerPrefUnlockValue; i++)
+        for (int i = 0; i < playerPrefUnlockValue && i < level.Length; i++)
         {
             // Index i maps to level number i+1, so unlock value N opens levels 1..N; a stored
-            // value above level.Length throws IndexOutOfRange here, because the loop bound is not
-            // clamped.
+            // value above level.Length opens every level.
             level[i].transform.GetChild(0).gameObject.SetActive(false);
             level[i].transform.GetComponent<Button>().interactable = true;
         }
