@@ -211,9 +211,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public RuntimeAnimatorController runtimeAnimatorController;
-        public void SetBool(string name, bool value) => bools[name] = value;
+        // No animation plays here, so a parameter has nothing to drive.
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour
