@@ -132,10 +132,8 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     }
 
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-    }
+    // A rotation is only copied from a spawn point here, never read.
+    public struct Quaternion { }
 
     public static class Time
     {
