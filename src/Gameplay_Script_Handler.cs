@@ -129,10 +129,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         Time.timeScale = 1;
         PlayerPrefs.SetInt("ChartBoastPart", 1);
         Debug.Log("Total levels" + totalLevels.Length);
-        // A selected level equal to totalLevels.Length passes this check, yet loadNextLevel then
-        // indexes one past the last child. Only values from 1 to Length - 1 reach a real level
-        // object.
-        if (selectedLevel_Prefs <= totalLevels.Length)
+        // Only values from 1 to Length - 1 reach a real level object.
+        if (selectedLevel_Prefs < totalLevels.Length)
         {
             loadNextLevel(selectedLevel_Prefs);
         }
@@ -834,10 +832,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
     public void showAllControls() {
         if(thirdPersonControl)
         {
-            // This sets stopMovement to true, the same as hideAllControls does, so showing the
-            // controls does not re-enable joystick movement. loadThirdPersonControls is the call
-            // that clears it.
-            thirdPersonControl.transform.GetChild(1).GetChild(2).GetComponent<InvectorJoystick>().stopMovement = true;
+            // This clears the stopMovement that hideAllControls set, so the joystick moves again.
+            thirdPersonControl.transform.GetChild(1).GetChild(2).GetComponent<InvectorJoystick>().stopMovement = false;
          
         }
         gp_3.SetActive(true);
@@ -1120,7 +1116,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.5f);
         // The 0.5 s wait before freezing lets the pause dialog appear under normal time, and the
-        // ad calls run only after the freeze.
+        // ad calls run only after the freeze. A resume within the wait cancels the freeze.
+        if (!pause_dailoug.activeSelf) yield break;
         Time.timeScale = 0.0000001f;
         CustomAnalytics.logDesignEvent("Pause_Clicked");
         AdsUtility.showAd(false);

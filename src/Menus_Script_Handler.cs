@@ -159,7 +159,7 @@ public class Menus_Script_Handler : MonoBehaviour, RewardedVideoListenrer, IGSSI
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        Application.OpenURL("https://privacy.example/privacy-policy");
+        Application.OpenURL(currentPrivacyLink);
     }
 
     private void Start()
@@ -400,9 +400,9 @@ public class Menus_Script_Handler : MonoBehaviour, RewardedVideoListenrer, IGSSI
             case 3:
                 QualitySettings.SetQualityLevel((int)QualityLevel.Fantastic, false);
                 QualitySettings.vSyncCount = 0;
-                // The High setting alone sets antiAliasing to 1; the other presets set it to 0,
+                // The High setting alone sets antiAliasing to 2; the other presets set it to 0,
                 // and all three turn vSync off.
-                QualitySettings.antiAliasing = 1;
+                QualitySettings.antiAliasing = 2;
 
                 lowButton.sprite = lowButton_OFF;
                 mediumButton.sprite = mediumButton_OFF;

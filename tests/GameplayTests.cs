@@ -156,6 +156,8 @@ public class GameplayTests : GameTest
         gp.hideAllControls();
         Assert.True(joystick.stopMovement);
         Assert.False(gp.gp_3.activeSelf);
+        gp.showAllControls();
+        Assert.False(joystick.stopMovement);
         gp.loadCarControls();
         Assert.True(gp.vehicleControls.activeSelf);
         Assert.False(gp.thirdPersonControl.activeSelf);
@@ -203,6 +205,10 @@ public class GameplayTests : GameTest
     {
         var gp = Level(2, 2);
         var music = SoundManager_Script._instance.musicSource;
+        gp.pause_game_play();
+        gp.resume_game_play();
+        Host.Run(0.5f);
+        Assert.False(Frozen);
         gp.pause_game_play();
         Assert.True(gp.pause_dailoug.activeSelf);
         Assert.False(gp.gp_1.activeSelf || music.isPlaying);

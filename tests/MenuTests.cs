@@ -111,7 +111,7 @@ public class MenuTests : GameTest
 
         menu.changeQuality_Settings(3);
         Assert.Equal((int)QualityLevel.Fantastic, QualitySettings.GetQualityLevel());
-        Assert.Equal(1, QualitySettings.antiAliasing);
+        Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal(0, QualitySettings.vSyncCount);
         Assert.Same(menu.highButton_ON, menu.highButton.sprite);
 
@@ -150,7 +150,7 @@ public class MenuTests : GameTest
         menu.visitYoutube();
         menu.visitTwitter();
         menu.visitGooglePlus();
-        foreach (var url in new[] { ConsoliAds.Instance.RateUsURL(), ConsoliAds.Instance.MoreFunURL(), "https://privacy.example/privacy-policy",
+        foreach (var url in new[] { ConsoliAds.Instance.RateUsURL(), ConsoliAds.Instance.MoreFunURL(), menu.currentPrivacyLink,
                                     menu.fb_Link, menu.youTube_Link, menu.twitterLink, menu.gPlus_Link })
             Assert.Equal(1, Printed("Open URL: " + url));
     }
