@@ -18,7 +18,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G1_LevelStartShowsTheSelectedLevelThenTypesItsObjective()
+    public void LevelStartShowsTheSelectedLevelThenTypesItsObjective()
     {
         var gp = Level(3, 3);
         Assert.True(Find("Level 3").activeSelf);
@@ -33,7 +33,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G2_ObjectiveOkStartsButtonsTimerAndTheLevelsIntro()
+    public void ObjectiveOkStartsButtonsTimerAndTheLevelsIntro()
     {
         var gp = Playing(3, 3);
         Host.Run(2);
@@ -62,7 +62,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G3_TutorialTypesFiveStepsOrIsSkippedThenTheObjectiveFollows()
+    public void TutorialTypesFiveStepsOrIsSkippedThenTheObjectiveFollows()
     {
         var gp = Level(1);
         Host.Run(5);
@@ -92,7 +92,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G4_TasksOpenTheStepsSecondaryObjectiveAndLevel3Step3StopsTheTimer()
+    public void TasksOpenTheStepsSecondaryObjectiveAndLevel3Step3StopsTheTimer()
     {
         var gp = Level(3, 3);
         var secondary = Find("secObjective_dailoug/0");
@@ -120,7 +120,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G5_ActivitiesPlaceTheirActorAtTheMotherAndOffRestoresControls()
+    public void ActivitiesPlaceTheirActorAtTheMotherAndOffRestoresControls()
     {
         var gp = Level(5, 5);
         var joystick = gp.thirdPersonControl.transform.GetChild(1).GetChild(2).GetComponent<InvectorJoystick>();
@@ -147,7 +147,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G6_ControlsSwitchAndTheTouchpadHidesForFourSeconds()
+    public void ControlsSwitchAndTheTouchpadHidesForFourSeconds()
     {
         var gp = Level(1);
         var joystick = gp.thirdPersonControl.transform.GetChild(1).GetChild(2).GetComponent<InvectorJoystick>();
@@ -173,7 +173,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G7_DoorClothesFadeAndCompleteTrigger()
+    public void DoorClothesFadeAndCompleteTrigger()
     {
         var gp = Level(4, 4);
         GameConstants.HouseNo = 2;
@@ -201,7 +201,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G8_PauseFreezesAfterHalfASecondAndResumeRestartHomeGoOn()
+    public void PauseFreezesAfterHalfASecondAndResumeRestartHomeGoOn()
     {
         var gp = Level(2, 2);
         var music = SoundManager_Script._instance.musicSource;
@@ -231,7 +231,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G9_CompletingUnlocksTheNextLevelShowsThePanelAndFreezes()
+    public void CompletingUnlocksTheNextLevelShowsThePanelAndFreezes()
     {
         var gp = Level(3, 3);
         gp.level_complete_dailoug(2);
@@ -278,7 +278,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G10_FailingShowsThePanelVibratesAndFreezes()
+    public void FailingShowsThePanelVibratesAndFreezes()
     {
         var gp = Level(2, 2);
         gp.level_fail_dailoug();
@@ -292,7 +292,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G11_NextGoesToTheNextLevelAndAfterTheLastToLevelSelection()
+    public void NextGoesToTheNextLevelAndAfterTheLastToLevelSelection()
     {
         var gp = Level(3, 3);
         gp.next_button_pressed();
@@ -311,7 +311,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G12_BikeInputsDriveControlHubAndStuntsCountUnlessCrashed()
+    public void BikeInputsDriveControlHubAndStuntsCountUnlessCrashed()
     {
         var gp = Level(8, 8);
         gp.Accelerate(1);
@@ -341,7 +341,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G13_InspectorSwitchesCompleteOnEscapeAndFailAtOnce()
+    public void InspectorSwitchesCompleteOnEscapeAndFailAtOnce()
     {
         var gp = Level(2, 2);
         gp.level_complete_test = true;
@@ -358,7 +358,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void G14_TimerCountsDownShowsMinutesAndFailsAtZero()
+    public void TimerCountsDownShowsMinutesAndFailsAtZero()
     {
         var gp = Level(6, 6);
         var timer = gp.GetComponent<TimeScript>();

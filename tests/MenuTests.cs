@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void M1_MenuStartAppliesStoreSettingsAndShowsTheArmedInterstitialOnce()
+    public void MenuStartAppliesStoreSettingsAndShowsTheArmedInterstitialOnce()
     {
         PlayerPrefs.SetFloat("savedVolume", 0.4f);
         PlayerPrefs.SetFloat("savedMusicVolume", 0.3f);
@@ -31,7 +31,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_PlayOpensTheUnlockedLevelsAndHidesUnlockButtonsOnceAllAreOpen()
+    public void PlayOpensTheUnlockedLevelsAndHidesUnlockButtonsOnceAllAreOpen()
     {
         PlayerPrefs.SetInt("unlockLevel", 3);
         var menu = Menu();
@@ -53,7 +53,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_PlayLevelLoadsAnOpenLevelAfterNineSecondsWithAnAdOnOddPresses()
+    public void PlayLevelLoadsAnOpenLevelAfterNineSecondsWithAnAdOnOddPresses()
     {
         Menus_Script_Handler.levelAd = 0;
         var menu = Menu();
@@ -73,7 +73,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_BackAndEscapeLeaveLevelSelectionThenAskForTheExitAd()
+    public void BackAndEscapeLeaveLevelSelectionThenAskForTheExitAd()
     {
         var menu = Menu();
         menu.playButton();
@@ -88,7 +88,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_AboutUsAndSettingsDialogsOpenAndClose()
+    public void AboutUsAndSettingsDialogsOpenAndClose()
     {
         var menu = Menu();
         menu.aboutUsDialoug(true);
@@ -100,7 +100,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M6_QualityButtonsSetQualityAndSpritesAndOtherValuesChangeNothing()
+    public void QualityButtonsSetQualityAndSpritesAndOtherValuesChangeNothing()
     {
         var menu = Menu();
         menu.changeQuality_Settings(1);
@@ -122,7 +122,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M7_VolumeAndMusicSlidersApplySaveAndComeBackAtTheNextMenuStart()
+    public void VolumeAndMusicSlidersApplySaveAndComeBackAtTheNextMenuStart()
     {
         var menu = Menu();
         var sound = SoundManager_Script._instance;
@@ -140,7 +140,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M8_LinksOpenTheirUrls()
+    public void LinksOpenTheirUrls()
     {
         var menu = Menu();
         menu.rateUSButton();
@@ -156,7 +156,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M9_RewardedVideoUnlocksOneMoreLevel()
+    public void RewardedVideoUnlocksOneMoreLevel()
     {
         var menu = Menu();
         menu.playButton();
@@ -167,7 +167,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M10_PurchasesAreRefusedWhileUnpaidAndGrantedOnceBought()
+    public void PurchasesAreRefusedWhileUnpaidAndGrantedOnceBought()
     {
         var menu = Menu();
         menu.playButton();
